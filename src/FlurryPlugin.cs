@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Empty component with no behaviour.
+/// </summary>
+public class FlurryPlugin : MonoBehaviour{	
+	
+    public FlurryPlugin(){
+	}
+}
