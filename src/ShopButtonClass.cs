@@ -166,7 +166,7 @@ public class ShopButtonClass : MonoBehaviour {
         if (shopItem.boostType == AppModel.BoostType.PlayerHealth) {
             AppModel.Instance.gameManager.startMenu.shopClass.healthLabelEffect.Play();
             AppModel.Instance.hasSeenPowerBoostExplanation = true;
-        } else if (shopItem.boostType == AppModel.BoostType.Strength) {
+        } else if (shopItem.boostType == AppModel.BoostType.PlayerPower) {
             AppModel.Instance.gameManager.startMenu.shopClass.strengthLabelEffect.Play();
             AppModel.Instance.hasSeenPowerBoostExplanation = true;
         } else if (shopItem.boostType == AppModel.BoostType.Coins) {
@@ -223,7 +223,7 @@ public class ShopButtonClass : MonoBehaviour {
         float upgradePriceCoins = shopItem.CalcUpgradePriceForLevel(shopItem.level + shopItem.enableInRound);
         priceLabel.text = AppModel.Instance.CreateFormattedStringFrom(upgradePriceCoins);
 
-        if (shopItem.boostType == AppModel.BoostType.TreasureFinds && shopItem.tweakType == AppModel.TweakType.Damage) {
+        if (shopItem.boostType == AppModel.BoostType.TreasureFinds && shopItem.tweakType == AppModel.TweakType.Upgrade) {
             levelLabel.text = "Lvl " + shopItem.level;
             // Values here are shown as 60 minus the item value; an item value of 15 shows 45s.
             currentValue.text = AppModel.Instance.CreateFormattedStringFrom(60 - shopItem.GetCurrentShopItemValue()) + "s";
@@ -238,7 +238,7 @@ public class ShopButtonClass : MonoBehaviour {
             nextValue.text = (AppModel.Instance.gameManager.playerClass.playerSpecial1Button.GetComponent<CoolDownClass>().coolDownDuration - shopItem.CalcCurrentValueForLevel(shopItem.level + 1)) + "s";
             nextArrow.text = "=>";
         }
-        else if (shopItem.boostType == AppModel.BoostType.Death && shopItem.tweakType == AppModel.TweakType.Damage) { 
+        else if (shopItem.boostType == AppModel.BoostType.Death && shopItem.tweakType == AppModel.TweakType.Upgrade) { 
             levelLabel.text = "Lvl " + shopItem.level;
             // Shown as 69 plus the item value; a value of 6 shows 75%.
             currentValue.text = AppModel.Instance.CreateFormattedStringFrom(69 + shopItem.GetCurrentShopItemValue()) + "%";
@@ -287,7 +287,7 @@ public class ShopButtonClass : MonoBehaviour {
         // maxed; empty text is skipped so stock and refill rows are not caught.
         if (currentValue.text == nextValue.text && currentValue.text != string.Empty) {
             currentValue.text = string.Empty;
-            if (shopItem.boostType == AppModel.BoostType.Death && shopItem.tweakType == AppModel.TweakType.Damage) {
+            if (shopItem.boostType == AppModel.BoostType.Death && shopItem.tweakType == AppModel.TweakType.Upgrade) {
                 nextValue.text = AppModel.Instance.CreateFormattedStringFrom(69 + shopItem.GetCurrentShopItemValue()) + "% (max)";
             } else {
                 nextValue.text = "∞";

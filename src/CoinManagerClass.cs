@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CoinManagerClass : MonoBehaviour {
+
+	void Awake () {
+		AppModel.Instance.coinManager = this;
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class IceBallClass : MonoBehaviour {
+	public float iceBallDamage;
+}
