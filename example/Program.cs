@@ -54,7 +54,7 @@ public static class Program {
 				Console.WriteLine("usage: send OBJECT METHOD [ARG...] | set OBJECT FIELD VALUE | get OBJECT FIELD | show OBJECT");
 				break;
 			}
-			GameObject target = EngineHost.FindObject(words[1]);
+			GameObject target = Find(words[1]);
 			if (target == null) Console.WriteLine("no object named " + words[1]);
 			else if (words[0] == "send") Send(target, words[2], words[3..]);
 			else if (words[0] == "show") Show(target, "");
@@ -65,6 +65,22 @@ public static class Program {
 			break;
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// An object by name, or by a path of names such as AutoPlay/AutoPlayDialog/DiamondButton.
+	/// </summary>
+	public static GameObject Find(string path){
+		string[] names = path.Split('/');
+		GameObject found = EngineHost.FindObject(names[0]);
+		for (int i=1; i<names.Length && found != null; i++) {
+			GameObject parent = found;
+			found = null;
+			foreach (Transform child in parent.transform) {
+				if (child.name == names[i]) found = child.gameObject;
+			}
+		}
+		return found;
 	}
 
 	static void Send(GameObject target, string methodName, string[] args){
@@ -126,7 +142,7 @@ public static class Program {
 			return new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
 		}
 		if (type.IsPrimitive) return Convert.ChangeType(double.Parse(text, CultureInfo.InvariantCulture), type, CultureInfo.InvariantCulture);
-		GameObject named = EngineHost.FindObject(text);
+		GameObject named = Find(text);
 		if (named == null) {
 			Console.WriteLine("no object named " + text);
 			return null;

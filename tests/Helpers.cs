@@ -18,7 +18,7 @@ public abstract class SceneTest {
 	}
 
 	protected static T Find<T>(string name) where T : Component {
-		return EngineHost.FindObject(name).GetComponent<T>();
+		return Program.Find(name).GetComponent<T>();
 	}
 
 	protected static AppModel Model { get { return AppModel.Instance; } }
