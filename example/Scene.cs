@@ -216,7 +216,7 @@ public static class Scene {
 		}
 
 		RateItClass rateIt = startMenu.rateItClass = Make("RateIt", null).AddComponent<RateItClass>();
-		rateIt.dialog1 = Dialog("RateDialog1", rateIt.gameObject, "Do you like Fighter Physics?");
+		rateIt.dialog1 = Dialog("RateDialog1", rateIt.gameObject, "Do you like this game?");
 		rateIt.dialog2 = Dialog("RateDialog2", rateIt.gameObject, "Please rate us in the store");
 		rateIt.dialog3 = Dialog("RateDialog3", rateIt.gameObject, "Tell us what to improve by e-mail?");
 		rateIt.gameObject.SetActive(false);
