@@ -52,6 +52,7 @@ public class GameManagerClass : MonoBehaviour {
 		enemyClass.Reset();
 		startMenu.gameHUD.SetActive(false);
 		startMenu.gameObject.SetActive(showStartMenu);
+		if(showStartMenu) startMenu.shopClass.UpdateShopInfo(true);
 	}
 
 	public bool isFireTV(){

@@ -54,6 +54,8 @@ public class DropTests : SceneTest {
 		Assert.Equal(1, Drops.childCount);
 		Run("wait 2");
 		Assert.False(EngineHost.FindObject("SpecialDropLabel").activeSelf);
+		Run("send GameManager ResetGame true");
+		Assert.Equal("Lvl 1", Find<UILabel>("Shop/ShopButton1/Level").text);
 	}
 
 	[Fact]
