@@ -534,14 +534,18 @@ public class AppModel : MonoBehaviour {
 		Debug.Log("OnApplicationPause:" + pauseStatus);
 		// Checking _instance rather than Instance avoids creating a new AppModel here.
 		if (_instance == null) return;
-	    // Pausing saves as a quit does. Resuming reloads and runs the offline payout again.
+	    // Pausing saves as a quit does. Resuming after a pause reloads and runs the offline payout
+	    // again; the unpause sent at launch is left to Start.
 	    if (pauseStatus) {
+			wasApplicationPaused = true;
 			GameExit();
 		}
-		else {
+		else if (wasApplicationPaused) {
+			wasApplicationPaused = false;
 			GameStart();
 		}
     }
+	bool wasApplicationPaused = false;
 
 	void OnApplicationQuit() {
 	    GameExit();

@@ -14,6 +14,7 @@ public class EnemyControllerClass : MonoBehaviour
 	private float				lastExplosionTime = 0;
 	private float 				attackDuration = 0;
 	private float				nextAttackIn = 0;
+	private int					attackCount = 0;
 	private bool				wantsToRotate = false;
 	private float				rotationWantDetected= 0;	
 	public bool				isHittingHard = false;
@@ -120,6 +121,7 @@ public class EnemyControllerClass : MonoBehaviour
 			fighterModel.PlayJumpSound();
 			
 			isAttacking = true;
+			attackCount++;
 			fighterModel.currentAttackHasHit = false;
 			// Hard-attack mode ends once the player has gone 0.4 s without being hit.
 			if (playerClass.healthClass.lastHitTime+0.4f < Time.timeSinceLevelLoad)
@@ -178,11 +180,12 @@ public class EnemyControllerClass : MonoBehaviour
 	
 	private IEnumerator StopAttack (float duration) 
 	{
+		int attack = attackCount;
 		yield return new WaitForSeconds(duration);
 		
-		// The isAttacking check lets a later stop that finds no attack running do nothing. Close
+		// A stop finds nothing to do when no attack is running or a later attack has begun. Close
 		// to the ground the fighter is lifted 2 units.
-		if (isAttacking && !AppModel.Instance.isRoundOver)
+		if (isAttacking && attack == attackCount && !AppModel.Instance.isRoundOver)
 		{
 			isAttacking = false;
 			

@@ -21,6 +21,8 @@ public class FPSHUD_OnGUI : MonoBehaviour {
     
     
     void Update(){
+            // A frame with no game time (time scale 0) has no rate to count.
+            if (Time.deltaTime == 0) return;
             timeleft -= Time.deltaTime;
             // Time.timeScale over deltaTime is the instantaneous rate; the interval result is the
             // mean of these per-frame rates.

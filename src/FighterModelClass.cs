@@ -40,6 +40,7 @@ public class FighterModelClass : MonoBehaviour
 	public HipsTriggerClass hips;
 	
 	public bool isFrozen;
+	private int freezeCount = 0;
 	
 	private GameObject[] bloodSpurts;
 	private GameObject[] bloodlessSpurts;
@@ -367,7 +368,7 @@ public class FighterModelClass : MonoBehaviour
 		} else {
 			TraverseAndFreeze(transform, Color.black);
 		}
-		StartCoroutine(UnFreeze(ice));
+		StartCoroutine(UnFreeze(ice, ++freezeCount));
 	}
 	
 	void TraverseAndFreeze(Transform root, Color color)
@@ -382,7 +383,7 @@ public class FighterModelClass : MonoBehaviour
 	}
 	
 	
-	IEnumerator UnFreeze(bool ice) {
+	IEnumerator UnFreeze(bool ice, int freeze) {
 		if(ice){
 			yield return new WaitForSeconds(5);
 		} else {
@@ -391,6 +392,9 @@ public class FighterModelClass : MonoBehaviour
 			// if dark unfreeze and take huge damage
 			ReportDamage("DeathStroke",(profile.health*(69+AppModel.Instance.gameManager.playerClass.fighterModel.profile.deathPowerLevel)/100),transform);
 		}
+		
+		// A later freeze keeps the body frozen until its own time is up.
+		if (freeze != freezeCount) yield break;
 		
 		isFrozen = false;
 		

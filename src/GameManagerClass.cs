@@ -14,19 +14,23 @@ public class GameManagerClass : MonoBehaviour {
 		AppModel.Instance.gameManager = this;
 	}
 
+	private int shakesRunning = 0;
+	private Vector3 cameraRestPosition;
+
 	/// <summary>
 	/// Moves the main camera to and fro for a moment, further for a higher strength, then puts it
-	/// back.
+	/// back. A shake that starts during another keeps the first one's rest position.
 	/// </summary>
 	public IEnumerator Shake(int strength){
 		Transform cameraTransform = Camera.main.transform;
-		Vector3 startPosition = cameraTransform.position;
+		if (shakesRunning++ == 0) cameraRestPosition = cameraTransform.position;
 		for (int i=0; i<6; i++) {
 			float offset = (i%2==0 ? 0.1f : -0.1f) * strength;
-			cameraTransform.position = startPosition + new Vector3(offset, offset, 0);
+			cameraTransform.position = cameraRestPosition + new Vector3(offset, offset, 0);
 			yield return new WaitForSeconds(0.05f);
 		}
-		cameraTransform.position = startPosition;
+		shakesRunning--;
+		cameraTransform.position = cameraRestPosition;
 	}
 
 	public void StartMultiPlayerGame(){

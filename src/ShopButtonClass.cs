@@ -298,12 +298,13 @@ public class ShopButtonClass : MonoBehaviour {
             maxValueReached = false;
         }
 
-        // Refill cannot be bought while the cooldown is not running, since charges are full.
-        if (shopItem.boostType == AppModel.BoostType.Death && shopItem.tweakType == AppModel.TweakType.Refill && !deathCoolDownButtonClass.isCoolDownActive) {
+        // Refill cannot be bought while the cooldown is not running, since charges are full; with no
+        // cooldown button assigned there is none to run.
+        if (shopItem.boostType == AppModel.BoostType.Death && shopItem.tweakType == AppModel.TweakType.Refill && (!deathCoolDownButtonClass || !deathCoolDownButtonClass.isCoolDownActive)) {
             currentValue.text = "Full";
             maxValueReached = false;
         }
-        if (shopItem.boostType == AppModel.BoostType.IceBall && shopItem.tweakType == AppModel.TweakType.Refill && !iceBallCoolDownButtonClass.isCoolDownActive) {
+        if (shopItem.boostType == AppModel.BoostType.IceBall && shopItem.tweakType == AppModel.TweakType.Refill && (!iceBallCoolDownButtonClass || !iceBallCoolDownButtonClass.isCoolDownActive)) {
             currentValue.text = "Full";
             maxValueReached = false;
         }

@@ -105,12 +105,19 @@ public class FightTests : SceneTest {
 		Assert.False(EnemyFighter.isFrozen);
 		Assert.Equal(ownColor, BodyColor(EnemyFighter));
 		Assert.Equal(RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY, EnemyFighter.rigidbody.constraints);
+
+		// A second freeze during the first holds for its own five seconds.
+		Run("send EnemyFighter Freeze true", "wait 3", "send EnemyFighter Freeze true", "wait 2.5");
+		Assert.True(EnemyFighter.isFrozen);
+		Run("wait 2.6");
+		Assert.False(EnemyFighter.isFrozen);
 	}
 
 	[Fact]
 	public void LightningBlackensThenStrikesAndTheFreezeKeepsTheBodysOwnColours(){
 		StartGame();
 		Color ownColor = BodyColor(EnemyFighter);
+		Vector3 cameraPosition = Camera.main.transform.position;
 		Run("send Player Special1", "wait 0.05", "send EnemyFighter OnTriggerEnter Iceball", "send Player Special2");
 		Assert.True(EnemyFighter.isFrozen);
 		Assert.Equal(Color.black, BodyColor(EnemyFighter));
@@ -121,6 +128,7 @@ public class FightTests : SceneTest {
 		Assert.Equal(0.21f, EnemyBar.value, 3);
 		Run("wait 4");
 		Assert.Equal(ownColor, BodyColor(EnemyFighter));
+		Assert.Equal(cameraPosition.ToString(), Camera.main.transform.position.ToString());
 	}
 
 	[Fact]

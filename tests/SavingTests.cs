@@ -35,7 +35,8 @@ public class SavingTests : SceneTest {
 		PlayerPrefs.SetInt("CurrentLeaderBoardVersion", 1);
 		ExitedHoursAgo(1);
 		PlayerPrefs.SetString("LastDeathUsage", DateTime.UtcNow.AddSeconds(-5).ToBinary().ToString());
-		Run("wait 0.5");
+		// The engine's unpause at launch comes before Start; only Start pays.
+		Run("resume", "wait 0.5");
 		Assert.Equal(7200, Model.coins);
 		Assert.False(Model.gameManager.hud.coinsEarnedDialog.activeSelf);
 		Run("wait 0.6");
@@ -45,6 +46,7 @@ public class SavingTests : SceneTest {
 		Assert.True(Find<CoolDownClass>("IceBallButton").isCoolDownActive);
 		Assert.False(Find<CoolDownClass>("DeathButton").isCoolDownActive);
 
+		Run("pause");
 		ExitedHoursAgo(6);
 		Run("resume");
 		Assert.Equal(7200 + 13950, Model.coins);
@@ -56,10 +58,11 @@ public class SavingTests : SceneTest {
 		PlayerPrefs.SetInt("CurrentLeaderBoardVersion", 1);
 		Run("set AppModel coins 500");
 		ExitedHoursAgo(-1);
-		Run("wait 1.1");
+		Run("resume", "wait 1.1");
 		Assert.Equal(500, Model.coins);
 		Assert.False(Model.gameManager.hud.cheatDetectedDialog.activeSelf);
 
+		Run("pause");
 		ExitedHoursAgo(-1);
 		Run("resume", "wait 1.1");
 		Assert.Equal(0, Model.coins);

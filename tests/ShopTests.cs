@@ -56,6 +56,9 @@ public class ShopTests : SceneTest {
 		Assert.Equal(string.Empty, refill.currentValue.text);
 		Assert.True(refill.coinButton.isEnabled);
 		Assert.Equal(Model.gameManager.startMenu.shopClass.buttonIceballColor, refill.frameSprite.color);
+		refill.iceBallCoolDownButtonClass = null;
+		Run("send Shop UpdateShopInfo true");
+		Assert.Equal("Full", refill.currentValue.text);
 
 		Assert.Equal("Stock:", Button(8).levelLabel.text);
 		Assert.Equal("2x", Button(8).currentValue.text);
