@@ -279,9 +279,8 @@ public class ShopButtonClass : MonoBehaviour {
         // Grey used for every disabled control in this method.
         Color deactivatedColor = new Color(0.7f, 0.7f, 0.7f);
 
-        // Despite its name, true means the item can still be bought; false blocks all three
-        // buttons.
-        bool maxValueReached = true;
+        // False blocks all three buttons.
+        bool isPurchasable = true;
 
         // Equal current and next text means another level changes nothing, so the item counts as
         // maxed; empty text is skipped so stock and refill rows are not caught.
@@ -295,26 +294,26 @@ public class ShopButtonClass : MonoBehaviour {
 
             nextArrow.text = string.Empty;
 
-            maxValueReached = false;
+            isPurchasable = false;
         }
 
         // Refill cannot be bought while the cooldown is not running, since charges are full; with no
         // cooldown button assigned there is none to run.
         if (shopItem.boostType == AppModel.BoostType.Death && shopItem.tweakType == AppModel.TweakType.Refill && (!deathCoolDownButtonClass || !deathCoolDownButtonClass.isCoolDownActive)) {
             currentValue.text = "Full";
-            maxValueReached = false;
+            isPurchasable = false;
         }
         if (shopItem.boostType == AppModel.BoostType.IceBall && shopItem.tweakType == AppModel.TweakType.Refill && (!iceBallCoolDownButtonClass || !iceBallCoolDownButtonClass.isCoolDownActive)) {
             currentValue.text = "Full";
-            maxValueReached = false;
+            isPurchasable = false;
         }
 
 
         // Coin button needs enough coins and a buyable item; diamonds always cost one.
-        coinButton.isEnabled = AppModel.Instance.coins >= upgradePriceCoins && maxValueReached;
-        diamondButton.isEnabled = AppModel.Instance.diamonds > 0 && maxValueReached;
+        coinButton.isEnabled = AppModel.Instance.coins >= upgradePriceCoins && isPurchasable;
+        diamondButton.isEnabled = AppModel.Instance.diamonds > 0 && isPurchasable;
         adButton.isEnabled = ((AppModel.Instance.vungle  && AppModel.Instance.gameManager.startMenu.shopClass.vungleActive ) ||
-                (AppModel.Instance.unityads && Advertisement.isReady() )) && maxValueReached;
+                (AppModel.Instance.unityads && Advertisement.isReady() )) && isPurchasable;
 
         // The ad button is hidden on Fire TV and when both ad networks are off.
         adButton.gameObject.SetActive( (AppModel.Instance.vungle || AppModel.Instance.unityads) && !AppModel.Instance.gameManager.isFireTV());
@@ -322,7 +321,7 @@ public class ShopButtonClass : MonoBehaviour {
         // The frame takes its category colour only if some currency is affordable and the item is
         // buyable; otherwise it is grey.
         if (AppModel.Instance.coins >= upgradePriceCoins || AppModel.Instance.diamonds > 0) {
-            if (maxValueReached) {
+            if (isPurchasable) {
 
                 switch (shopItem.categogy) {
                     case ShopItem.ShopItemCategory.Fighter:
