@@ -151,7 +151,7 @@ public class DropManagerClass : MonoBehaviour {
 			{
 				AppModel.Instance.gameManager.hud.diamondsExplaindDialog.SetActive(true);
 			}
-			else if ((int)AppModel.Instance.hasRated==0 || AppModel.Instance.hasRated==AppModel.Rated.Later)
+			else if (AppModel.Instance.hasRated==AppModel.Rated.NotYet || AppModel.Instance.hasRated==AppModel.Rated.Later)
 			{
 				AppModel.Instance.gameManager.startMenu.rateItClass.Show();
 			}

@@ -176,11 +176,10 @@ public class FighterModelClass : MonoBehaviour
 			}
 		}
 		
-		// 0x5A and 0x10E are 90 and 270 degrees: a yaw between them faces the other way and sets
-		// direction to -1.
-		if(transform.eulerAngles.y > 0x5A){
+		// A yaw between 90 and 270 degrees faces the other way and sets direction to -1.
+		if(transform.eulerAngles.y > 90){
 			
-			if(transform.eulerAngles.y < 0x10E){
+			if(transform.eulerAngles.y < 270){
 				GetComponent<Animator>().SetFloat("direction", -1);
 			} else {
 				GetComponent<Animator>().SetFloat("direction", 1);
