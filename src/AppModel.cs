@@ -641,8 +641,7 @@ public class AppModel : MonoBehaviour {
 		if (number < 1000000000000000000)
 			return (number/1000000000000000).ToString("0") + "S";
 
-		// 1e21 is too large for an integer literal, so it is parsed as a float.
-		if (number < float.Parse("1000000000000000000000"))
+		if (number < 1e21f)
 			return (number/1000000000000000000).ToString("0") + "s";
 
 		return "AAA";
@@ -658,7 +657,7 @@ public class AppModel : MonoBehaviour {
 		if (s == 0)
 			return new Color(v,v,v,a);
 		
-		float hnew = ((float)h / 60);			// sector 0 to 5
+		float hnew = h / 60;			// sector 0 to 5
 		int i = (int)hnew;
 		float f = hnew - i;			// fractional part of h
 		float p = v * (1 - s);

@@ -141,14 +141,14 @@ public class EnemyControllerClass : MonoBehaviour
 				// 1.0 to 1.9 s, and the next attack comes at least 0.1 s after the attack ends and
 				// at most max plus 1 s.
 				attackDuration = UnityEngine.Random.Range((fighterModel.profile.minAttackTime*100), (fighterModel.profile.maxAttackTime*100)-10)/100;
-				nextAttackIn = UnityEngine.Random.Range((attackDuration*100)+10, UnityEngine.Random.Range(fighterModel.profile.maxAttackTime*100, fighterModel.profile.maxAttackTime*100+(10*10)))/100;
+				nextAttackIn = UnityEngine.Random.Range((attackDuration*100)+10, UnityEngine.Random.Range(fighterModel.profile.maxAttackTime*100, fighterModel.profile.maxAttackTime*100+100))/100;
 			}
 			
 			AppModel.Instance.DebugLog("attacking for "+attackDuration+", next attack in "+nextAttackIn+" , hardattack:"+isHittingHard);
 			
 			fighterModel.gameObject.transform.GetComponent<Animator>().SetInteger("isAttacking", 1);
 			
-			float horizontalDirection = 1f*fighterModel.profile.buttonJumpForwardPower;
+			float horizontalDirection = fighterModel.profile.buttonJumpForwardPower;
 			
 			// The jump leans the way the body tilts. It reverses when z is between 180 and 360 and
 			// goes straight up when z truncates to 0.
